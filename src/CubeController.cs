@@ -526,13 +526,13 @@ public class CubeController : MonoBehaviour
             return;
         }
         oldGrounded = grounded;
-        // Check 4 is never cast, so only four of the five probes decide grounding.
         _grounded1 = Physics.Linecast(startGroundCheck1.position, endGroundCheck1.position, 1 << LayerMask.NameToLayer("plant"));
         _grounded2 = Physics.Linecast(startGroundCheck2.position, endGroundCheck2.position, 1 << LayerMask.NameToLayer("plant"));
         _grounded3 = Physics.Linecast(startGroundCheck3.position, endGroundCheck3.position, 1 << LayerMask.NameToLayer("plant"));
+        _grounded4 = Physics.Linecast(startGroundCheck4.position, endGroundCheck4.position, 1 << LayerMask.NameToLayer("plant"));
         _grounded5 = Physics.Linecast(startGroundCheck5.position, endGroundCheck5.position, 1 << LayerMask.NameToLayer("plant"));
 
-        if (_grounded1 || _grounded2 || _grounded3 || _grounded5)
+        if (_grounded1 || _grounded2 || _grounded3 || _grounded4 || _grounded5)
         {
             grounded = true;
         }

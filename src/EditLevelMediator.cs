@@ -56,17 +56,19 @@ public class EditLevelMediator
 	/// <summary>
 	/// Order matters: the list panel is shown and the edit panel hidden before content is built.
 	/// InitModelTile must run before InitTiles, because each grid tile is cloned from tileModel and
-	/// only then carries the preview objects. Each call builds the level buttons and the grid again
-	/// without clearing the old ones.
+	/// only then carries the preview objects. The level buttons and the grid are built on the first
+	/// Show only.
 	/// </summary>
 	public void Show ()
 	{
 		this._view.gameObject.SetActive (true);
 		this._view.levelListPanel.SetActive (true);
 		this._view.levelEditPanel.SetActive (false);
-		InitModelTile();
-		InitLevelList ();
-		InitTiles ();
+		if (!isInitModelTile) {
+			InitModelTile();
+			InitLevelList ();
+			InitTiles ();
+		}
 	}
 
 	/// <summary>

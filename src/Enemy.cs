@@ -128,8 +128,8 @@ public class Enemy : MonoBehaviour {
 	
 		/// <summary>
 		/// Row i of formInfo becomes the height and entry j the horizontal position:
-		/// CreateSubObjectByLocation takes (j, i) as (row, column). The names are crossed, but the
-		/// placement holds: code 1 at formInfo[0][2] sits at x = 2.6, y = 0. Code 0 leaves a gap.
+		/// CreateSubObjectByLocation takes (i, j) as (row, column), so code 1 at formInfo[0][2] sits
+		/// at x = 2.6, y = 0. Code 0 leaves a gap.
 		/// Any code not listed leaves source null, and the call that follows will then fail.
 		/// </summary>
 		private void BuildCubeForm (List<List<int>> enemyFormInfo)
@@ -230,7 +230,7 @@ public class Enemy : MonoBehaviour {
 					break;
 				}
 				
-				instanceCube = this.CreateSubObjectByLocation (source, j, i);
+				instanceCube = this.CreateSubObjectByLocation (source, i, j);
 				this.subCubes.Add (instanceCube);
 			}
 		}

@@ -41,8 +41,8 @@ public class SettingMediator
 
     /// <summary>
     /// Cycles languages in a fixed ring: Simplified Chinese, Traditional, Dutch, Turkish, German,
-    /// Russian, French, Japanese, Korean, Portuguese, Spanish, Italian, English, then plain
-    /// Chinese. Swedish, Thai, Ukrainian, Vietnamese and any unlisted language leave the current
+    /// Russian, French, Japanese, Korean, Portuguese, Spanish, Italian, English, then
+    /// Simplified Chinese again; plain Chinese goes on to Dutch. Swedish, Thai, Ukrainian, Vietnamese and any unlisted language leave the current
     /// language unchanged, so a press does nothing visible.
     /// </summary>
     private void OnChangeLanguege(GameObject go)
@@ -52,8 +52,6 @@ public class SettingMediator
             case SystemLanguage.ChineseSimplified:
                 StringUtil.SetLanguege(SystemLanguage.ChineseTraditional);
                 break;
-            // Plain Chinese shares the Traditional branch, so after English the next press skips
-            // Simplified and goes to Dutch.
             case SystemLanguage.Chinese:
             case SystemLanguage.ChineseTraditional:
                 StringUtil.SetLanguege(SystemLanguage.Dutch);
@@ -89,7 +87,7 @@ public class SettingMediator
                 StringUtil.SetLanguege(SystemLanguage.English);
                 break;
             case SystemLanguage.English:
-                StringUtil.SetLanguege(SystemLanguage.Chinese);
+                StringUtil.SetLanguege(SystemLanguage.ChineseSimplified);
                 break;
             case SystemLanguage.Swedish:
                 break;

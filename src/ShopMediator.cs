@@ -55,11 +55,13 @@ public class ShopMediator
         Main.instance.roleModels.Sort(
             (x, y) =>
             {
-                // Only x is tested for 8866, so a comparison with 8866 as y falls through to the
-                // lock and price rules.
-                if (x.id == 8866)
+                if (x.id == y.id)
                 {
-                    return -1;
+                    return 0;
+                }
+                if (x.id == 8866 || y.id == 8866)
+                {
+                    return x.id == 8866 ? -1 : 1;
                 }
                 else
                 {
@@ -362,9 +364,8 @@ public class ShopMediator
             _view.buttonUiAnimation.Play();
             RemoveButtonsListener();
 
-            // Deducts the price of the selected role. This is the 8866 entry only when that entry
-            // is centred, which is the case whenever the random unlock button is showing.
-            Main.instance.totalGold = Main.instance.totalGold - currentSelectRole.price;
+            // Deducts the random unlock price that CanRandomUnlockRole checked, whichever role is centred.
+            Main.instance.totalGold = Main.instance.totalGold - randomUnlockRolePrice;
 
             int roleId = GetRandomUnlockRoleId();
             Main.instance.UnlockRoleById(roleId);
@@ -385,14 +386,14 @@ public class ShopMediator
             resetRoleToGiftPosition(roleId);
             _view.RandomUnlockRoleEffect();
             PlayerModelVo roleInfo = Main.instance.GetRoleInfoById(roleId);
-            Umeng.GA.Buy(string.Format("购买随机角色:{0}", Main.instance.GetRoleInfoById(roleId).roleName), 1, currentSelectRole.price);
+            Umeng.GA.Buy(string.Format("购买随机角色:{0}", Main.instance.GetRoleInfoById(roleId).roleName), 1, randomUnlockRolePrice);
 
             DeltaDNA.EventBuilder bd = new DeltaDNA.EventBuilder()
                 .AddParam("transactionName", "RandomUnlockRole")
                 .AddParam("transactionType", "virtualCurrencyPurchase")
                 .AddParam("productsReceived", new DeltaDNA.ProductBuilder()
                 .AddItem(Main.instance.GetRoleInfoById(roleId).roleName, "role", 1)
-                .AddVirtualCurrency("gold", "gold", currentSelectRole.price));
+                .AddVirtualCurrency("gold", "gold", randomUnlockRolePrice));
             DeltaDNA.DDNA.Instance.RecordEvent("transaction", bd);
         }
         else
@@ -452,7 +453,7 @@ public class ShopMediator
 
     private void OnStartGame(GameObject go)
     {
-        UIEventListener.Get(_view.PlayButton).onClick = OnStartGame;
+        UIEventListener.Get(_view.PlayButton).onClick = null;
         playClickSound();
         Main.instance.SetPlayerRoleId(currentSelectRole.id);
         _view.buttonUiAnimation.SkipUIFinish();

@@ -28,7 +28,15 @@ public class StartMediator {
 		UIEventListener.Get (_view.settingButton).onClick = OnOpenSetSettingPanel;
 		UIEventListener.Get (_view.everyPlayButton).onClick = OnOpenEveryPlay;
 		UIEventListener.Get (_view.rankingButton).onClick = OnOpenRankingPanel;
+		UIEventListener.Get (_view.timeGift).onClick = OnClaimTimeGift;
 		initTipsData ();
+		ReadClaimGiftTime ();
+	}
+
+	private void OnClaimTimeGift(GameObject go){
+		if (CanClaimTimeGift ()) {
+			ClaimTimeGift ();
+		}
 	}
 	
 	private void OnOpenEditLevelPanel(GameObject go){

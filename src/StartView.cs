@@ -54,4 +54,20 @@ public class StartView : MonoBehaviour {
 	
 	float hideGiftTime = 0;
 
+	float refreshGiftTime = 0;
+
+	void Update () {
+		// The gift countdown is refreshed once a second; the gift shows while it can be claimed.
+		refreshGiftTime -= Time.deltaTime;
+		if (refreshGiftTime > 0) {
+			return;
+		}
+		refreshGiftTime = 1;
+		mediator.CheckClaimGiftTime ();
+		timeCountDown.text = mediator.GetMS (mediator.timeGiftCountDown);
+		bool canClaim = mediator.CanClaimTimeGift ();
+		timeGiftContainer.SetActive (canClaim);
+		timeGift.GetComponent<TweenScale> ().enabled = canClaim;
+	}
+
 }

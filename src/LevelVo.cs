@@ -1,0 +1,4 @@
+/// <summary>An entry of the level editor's list.</summary>
+public class LevelVo {
+	public string levelName;
+}
