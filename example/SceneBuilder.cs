@@ -72,6 +72,14 @@ namespace Start
             cube.playerShadows = root("playerShadows");
             cube.playerShadows.AddComponent<SpriteRenderer>();
             cube.currentDisplayModel = new PlayerModelVo();
+            // The effects are scene objects of their own, hidden until the game shows them.
+            foreach (string effect in new[] { "groundedEffect", "playerOverEffect", "gainGoldEffect", "gainGiftEffect",
+                "boxBombEffect", "airJumpPointEffect", "landJumpPointEffect" })
+            {
+                var go = new GameObject(effect);
+                go.SetActive(false);
+                typeof(CubeController).GetField(effect).SetValue(cube, go);
+            }
             Fill(cube);
             main.playerCube = cube;
 

@@ -19,16 +19,6 @@ public class AnimationEvent : MonoBehaviour {
 
 	private bool _skipUIFinish = false;
 
-	void Awake () {
-		if (animator == null) {
-			animator = GetComponent<Animator> ();
-		}
-		// Callers play states on the animator, so one is added when the object has none.
-		if (animator == null) {
-			animator = gameObject.AddComponent<Animator> ();
-		}
-	}
-
 	/// <summary>The next Play runs on past the finish point to the end.</summary>
 	public void SkipUIFinish () {
 		_skipUIFinish = true;

@@ -9,11 +9,8 @@ public class ChildCenterInScrollView : MonoBehaviour {
 
 	public System.Action ChildOnCenterChangedCallBack;
 
-	private int _centerIndex = -1;
-
 	/// <summary>Setting it centres child i without the callback.</summary>
 	public int CenterIndex {
-		get { return _centerIndex; }
 		set { Center (value); }
 	}
 
@@ -41,7 +38,6 @@ public class ChildCenterInScrollView : MonoBehaviour {
 	}
 
 	private void Center (int index) {
-		_centerIndex = index;
 		centerChild = transform.GetChild (index).gameObject;
 		Vector3 p = transform.localPosition;
 		transform.localPosition = new Vector3 (-centerChild.transform.localPosition.x, p.y, p.z);

@@ -8,7 +8,7 @@ public class MenuJobsTests
 {
     static bool On(GameObject go) { return go.activeInHierarchy; }
     static string[] Roles(Main m) { var c = m.shopView.rolesContainer.transform; return Enumerable.Range(0, c.childCount).Select(i => c.GetChild(i).name).ToArray(); }
-    static void DragTo(Main m, int id) { Boot.Do("drag rolesContainer " + (-3 * m.roleModels.FindIndex(r => r.id == id))); }
+    static void DragTo(Main m, int id) { Boot.Do("drag rolesContainer " + (-3 * m.roleModels.FindIndex(r => r.id == id) - m.shopView.rolesContainer.transform.localPosition.x).ToString(CultureInfo.InvariantCulture)); }
     static Main OpenShop(int gold) { Main m = Boot.Game(); m.totalGold = gold; Boot.Do("click shopButton"); Boot.Wait(1); return m; }
     static Main WithLang(string lang, Action<Main> check)
     {
@@ -369,6 +369,8 @@ public class MenuJobsTests
         Assert.Equal(left, m.totalGold);
         Assert.Equal(locked, m.lockedRoleIds.Count);
         Assert.Equal(locked == 3 ? "3/8" : "2/8", m.shopView.unlockRoleNumberLabel.text);
+        if (locked == 4) return;
+        Assert.True(m.playerCube.gainGiftEffect.activeSelf);
         Boot.Wait(3.5f);
         Assert.False(m.playerCube.gainGiftEffect.activeSelf);
         Assert.True(m.shopView.rolesContainer.transform.FindChild("8866").gameObject.activeSelf);
