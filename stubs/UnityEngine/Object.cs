@@ -67,7 +67,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     object v = f.GetValue(c);
-                    if (v == null || f.Name == "gameObjectRef") continue;
+                    if (v == null) continue;
                     if (map.ContainsKey(v)) f.SetValue(c, map[v]);
                     else if (v is IList && v.GetType().IsGenericType)
                     {
