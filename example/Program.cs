@@ -15,6 +15,7 @@ namespace Start
 
         public static void Main()
         {
+            EngineHost.UsePlayerPrefsFile(Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") ?? "playerprefs.txt");
             SceneBuilder.Build();
             EngineHost.Step(Frame);
             string line;

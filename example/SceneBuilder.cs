@@ -50,6 +50,11 @@ namespace Start
                 Fill(view);
             main.startView.settingButton.AddComponent<TweenAlpha>().enabled = false;
             main.startView.timeGift.AddComponent<TweenScale>().enabled = false;
+            // The mediators show and hide these containers, not the widgets inside them.
+            main.startView.timeGift.transform.SetParent(main.startView.timeGiftContainer.transform, false);
+            main.shopView.price.transform.SetParent(main.shopView.priceContainer.transform, false);
+            main.shopView.needScore.transform.SetParent(main.shopView.needScoreContainer.transform, false);
+            main.shopView.needScoreText.transform.SetParent(main.shopView.needScoreContainer.transform, false);
 
             GameObject player = root("Player");
             player.tag = "Player";

@@ -30,6 +30,7 @@ public class MenuJobsTests
         DragTo(m, 3);
         Assert.Equal("Robot", v.roleName.text);
         Assert.Equal("100", v.price.text);
+        Assert.True(On(v.price.gameObject) && !On(v.needScore.gameObject));
         Assert.True(On(v.unlockButton) && On(v.lockSign) && !On(v.PlayButton));
         DragTo(m, 2);
         Assert.Equal("Chick", v.roleName.text);

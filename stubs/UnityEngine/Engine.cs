@@ -1,8 +1,10 @@
 // Stand-in for the rest of UnityEngine that the game calls: cameras (orthographic), resources loaded from
 // files under <output>/Resources (text, WAV clips, placeholder prefabs), audio, animator, light, renderers,
-// quality, device, player prefs (in memory), application and log. Nothing is rendered or heard.
+// quality, device, player prefs (in memory, or in a plain-text file when the host names one), application
+// and log. Nothing is rendered or heard.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -93,12 +95,38 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
-        public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-        public static int GetInt(string key, int defaultValue = 0) { object v; return prefs.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-        public static void SetInt(string key, int value) { prefs[key] = value; }
-        public static string GetString(string key, string defaultValue = "") { object v; return prefs.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
-        public static void SetString(string key, string value) { prefs[key] = value; }
-        public static void DeleteAll() { prefs.Clear(); }
+        static string file;
+        static bool loaded = true;
+
+        /// <summary>Keeps the prefs in the plain-text file path, read on first use and written on each change;
+        /// null keeps them in memory. Either way the prefs held so far are dropped.</summary>
+        internal static void UseFile(string path) { file = path; prefs.Clear(); loaded = path == null; }
+
+        static Dictionary<string, object> Prefs
+        {
+            get
+            {
+                if (!loaded && File.Exists(file))
+                    foreach (string[] f in File.ReadAllLines(file).Select(l => l.Split(new[] { '\t' }, 3)))
+                        prefs[f[1]] = f[0] == "int" ? (object)int.Parse(f[2], CultureInfo.InvariantCulture) : f[2];
+                loaded = true;
+                return prefs;
+            }
+        }
+
+        static void Set(string key, object value)
+        {
+            Prefs[key] = value;
+            if (file != null)
+                File.WriteAllLines(file, prefs.Select(p => (p.Value is int ? "int" : "string") + "\t" + p.Key + "\t"
+                    + Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
+        }
+
+        public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
+        public static int GetInt(string key, int defaultValue = 0) { object v; return Prefs.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
+        public static void SetInt(string key, int value) { Set(key, value); }
+        public static string GetString(string key, string defaultValue = "") { object v; return Prefs.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
+        public static void SetString(string key, string value) { Set(key, value); }
     }
 
     public enum SystemLanguage

@@ -161,6 +161,9 @@ namespace UnityEngine
         /// <summary>Sets the mouse for the next frame; down presses button 0 for that frame only.</summary>
         public static void SetMouse(Vector3 screenPosition, bool down) { Input.Queue(screenPosition, down); }
 
+        /// <summary>Keeps PlayerPrefs in a plain-text file from one start to the next (null: in memory).</summary>
+        public static void UsePlayerPrefsFile(string path) { PlayerPrefs.UseFile(path); }
+
         public static bool QuitRequested { get { return Application.quitting; } }
 
         /// <summary>Drops every object, invoke, saved pref, loaded resource and clock (for tests).</summary>
@@ -168,7 +171,7 @@ namespace UnityEngine
         {
             World.Reset();
             Errors.Clear();
-            PlayerPrefs.DeleteAll();
+            PlayerPrefs.UseFile(null);
             Resources.cache.Clear();
             Time.time = Time.deltaTime = 0; Time.frameCount = 0;
             Input.Queue(Vector3.zero, false); Input.BeginFrame();
