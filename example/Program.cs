@@ -4,6 +4,7 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
+using System.Runtime.InteropServices;
 using UnityEngine;
 
 namespace Start
@@ -16,6 +17,9 @@ namespace Start
         public static void Main()
         {
             EngineHost.UsePlayerPrefsFile(Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") ?? "playerprefs.txt");
+            // However the player is closed (end of input, the game's own quit, Ctrl+C, kill), the game hears OnApplicationQuit.
+            using var interrupt = PosixSignalRegistration.Create(PosixSignal.SIGINT, c => EngineHost.Quit());
+            using var terminate = PosixSignalRegistration.Create(PosixSignal.SIGTERM, c => EngineHost.Quit());
             SceneBuilder.Build();
             EngineHost.Step(Frame);
             string line;
@@ -23,6 +27,7 @@ namespace Start
             {
                 if (line.Trim() != "") Console.WriteLine(Run(line.Trim().Split(' ')));
             }
+            EngineHost.Quit();
         }
 
         static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

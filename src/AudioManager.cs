@@ -58,6 +58,10 @@ public class AudioManager
 
     public AudioSource PlayStartSourd()
     {
+        if (!_isPlayAudio)
+        {
+            return null;
+        }
         string clipName = "bgm3";
         AudioClip _clip = GetAudioClipByClipName(clipName);
 
@@ -181,6 +185,7 @@ public class AudioManager
         source.clip = clip;
         source.volume = volume;
         source.pitch = pitch;
+        source.spatialBlend = 1;
         source.Play();
         Object.Destroy(GO, clip.length);
         return source;

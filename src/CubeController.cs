@@ -398,8 +398,7 @@ public class CubeController : MonoBehaviour
         // Only rotation about Y stays free, so the torque from Jump spins the cube upright.
         playerRigidbody.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ;
         gameObject.transform.position = new Vector3(0, 0, 0);
-        // An all-zero quaternion is not normalized; it is used here as the reset rotation.
-        transform.rotation = new Quaternion(0, 0, 0, 0);
+        transform.rotation = Quaternion.identity;
 
         gameObject.SetActive(true);
         if (Main.instance.scenelight.shadows == LightShadows.None)
@@ -437,7 +436,7 @@ public class CubeController : MonoBehaviour
         model.transform.parent = modelContainer.transform;
         model.transform.localPosition = Vector3.zero;
         model.transform.localScale = Vector3.one;
-        model.transform.rotation = new Quaternion(0, 0, 0, 0);
+        model.transform.rotation = Quaternion.identity;
     }
 
     /// <summary>

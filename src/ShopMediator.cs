@@ -49,7 +49,7 @@ public class ShopMediator
         PlayerModelVo giftRole = Main.instance.GetRoleInfoById(8866);
         randomUnlockRolePrice = giftRole.price;
 
-        _view.rolesPlant.layer = 1 << LayerMask.NameToLayer("Default");
+        _view.rolesPlant.layer = LayerMask.NameToLayer("Default");
         // Sort order: 8866 first, then unlocked roles before locked ones, then cheapest first.
         // Child i in the view matches roleModels[i] only while this order is unchanged.
         Main.instance.roleModels.Sort(
@@ -84,7 +84,7 @@ public class ShopMediator
             go.transform.parent = _view.rolesContainer.transform;
             // Role i sits at x = 3 * i, e.g. the fourth role at x = 9.
             go.transform.localPosition = new Vector3(_roleOffsetSpace * i, 0, 0);
-            go.transform.rotation = new Quaternion(0, 0, 0, 0);
+            go.transform.rotation = Quaternion.identity;
             go.transform.localScale = Vector3.one;
             // Spin stays off until the role is centred and unlocked.
             go.AddComponent<Spin>().enabled = false;
@@ -231,7 +231,7 @@ public class ShopMediator
                     go.GetComponent<Spin>().enabled = false;
                     TweenScale.Begin(go, 0.3f, new Vector3(1f, 1f, 1f));
                     TweenPosition.Begin(go, 0.3f, new Vector3(go.transform.localPosition.x, 0f, go.transform.localPosition.z));
-                    TweenRotation.Begin(go, 0.3f, new Quaternion(0, 0, 0, 0));
+                    TweenRotation.Begin(go, 0.3f, Quaternion.identity);
                 }
             }
             
@@ -590,7 +590,7 @@ public class ShopMediator
                 role.GetComponent<Spin>().enabled = false;
 
                 TweenScale.Begin(role.gameObject, 0.3f, new Vector3(1f, 1f, 1f));
-                TweenRotation.Begin(role.gameObject, 0.3f, new Quaternion(0, 0, 0, 0));
+                TweenRotation.Begin(role.gameObject, 0.3f, Quaternion.identity);
             }
         }
     }

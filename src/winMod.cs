@@ -63,4 +63,9 @@ public class winMod : MonoBehaviour {
 		}
 	}
 
+	// However the game ends, the taskbar hidden at Start is shown again.
+	void OnApplicationQuit() {
+		ShowWindow(FindWindow("Shell_TrayWnd", null), SW_RESTORE);
+	}
+
 }

@@ -231,12 +231,16 @@ public class MenuJobsTests
         Assert.Equal(2f, s.y, 3);
     }
 
-    [Fact] // 20: winMod takes the full screen and its close button quits
+    [Fact] // 20: winMod takes the full screen, hides the taskbar until the player closes, and its close button quits
     public void WinMod_FullScreenAndCloseQuits()
     {
         Boot.Game();
         winMod w = GameObject.Find("winMod").GetComponent<winMod>();
         Assert.Equal(new Rect(0, 0, 1920, 1080), w.screenPosition);
+        int taskbar = winMod.FindWindow("Shell_TrayWnd", null);
+        Assert.Equal(0, winMod.ShowWindow(taskbar, 0));
+        EngineHost.Quit();
+        Assert.Equal(1, winMod.ShowWindow(taskbar, 0));
         Assert.False(EngineHost.QuitRequested);
         Boot.Do("tap 1895 1055");
         Assert.True(EngineHost.QuitRequested);

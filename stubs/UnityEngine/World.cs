@@ -1,6 +1,6 @@
 // Stand-in for the Unity player loop. World keeps every live object and pending invoke and runs the life
 // cycle; EngineHost is this stand-in's own small host interface (not Unity API): step one frame, set the
-// mouse for the next frame, reset the whole world.
+// mouse for the next frame, close the player, reset the whole world.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -75,7 +75,7 @@ namespace UnityEngine
                 .SelectMany(o => o.components.OfType<MonoBehaviour>().ToList());
         }
 
-        static void Each(string message)
+        internal static void Each(string message)
         {
             foreach (MonoBehaviour mb in Running().ToList())
                 if (mb.enabled && mb.started && mb.gameObject.activeInHierarchy && !mb.destroyed) Call(mb, message, null);
@@ -165,6 +165,9 @@ namespace UnityEngine
         public static void UsePlayerPrefsFile(string path) { PlayerPrefs.UseFile(path); }
 
         public static bool QuitRequested { get { return Application.quitting; } }
+
+        /// <summary>The player is closing, by Application.Quit or from outside: sends OnApplicationQuit.</summary>
+        public static void Quit() { World.Each("OnApplicationQuit"); }
 
         /// <summary>Drops every object, invoke, saved pref, loaded resource and clock (for tests).</summary>
         public static void Reset()
