@@ -68,7 +68,7 @@ public class CubeController : MonoBehaviour
     public GameObject modelContainer;
     public GameObject playerShadows ;
     private Vector3 shadowPosition = new Vector3(0, -0.5f, 0);
-    private Vector3 shadowScale = new Vector3(1, 1, 1);
+    private Vector3 shadowScale = Vector3.one;
     private SpriteRenderer shadowSprite;
     private int updateShadowWaiteFrame = 0;
     private float _maxTotalhigh = 7f;
@@ -160,7 +160,7 @@ public class CubeController : MonoBehaviour
                 {
                     shadowScale = Vector3.one;
                 }
-                else if (transform.position.y > 7)
+                else if (transform.position.y > _maxTotalhigh)
                 {
                     shadowScale = Vector3.zero;
                 }
@@ -184,7 +184,7 @@ public class CubeController : MonoBehaviour
                 {
                     if (shadowScale.x != 1)
                     {
-                        shadowScale.x = shadowScale.x * 1 * shadowScale.x * 1 * 1;
+                        shadowScale.x = shadowScale.x * shadowScale.x;
 
                     }
                     shadowSprite.color = Color.black * shadowScale.x;
@@ -358,9 +358,9 @@ public class CubeController : MonoBehaviour
     {
         if (obj != null)
         {
-            // Only objects named "8" show the air effect and are removed. Other jump points stay
-            // in place.
-            if (obj.name == 8.ToString())
+            // Only air jump points show the air effect and are removed. Other jump points stay in
+            // place.
+            if (obj.name == ((int)Enemy.SUB_ENEMY_TYPE.AIR_JUMP_POINT).ToString())
             {
                 airJumpPointEffect.SetActive(false);
                 airJumpPointEffect.transform.position = obj.transform.position;
@@ -397,7 +397,7 @@ public class CubeController : MonoBehaviour
         initDisplayModel();
         // Only rotation about Y stays free, so the torque from Jump spins the cube upright.
         playerRigidbody.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ;
-        gameObject.transform.position = new Vector3(0, 0, 0);
+        gameObject.transform.position = Vector3.zero;
         transform.rotation = Quaternion.identity;
 
         gameObject.SetActive(true);
@@ -410,7 +410,7 @@ public class CubeController : MonoBehaviour
 
         GetComponent<Collider>().isTrigger = false;
         playerRigidbody.isKinematic = false;
-        playerRigidbody.velocity = new Vector3(0, 0, 0);
+        playerRigidbody.velocity = Vector3.zero;
         grounded = false;
         isJumpAgain = false;
     }

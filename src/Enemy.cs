@@ -142,39 +142,39 @@ public class Enemy : MonoBehaviour {
 				GameObject source = null;
 				GameObject instanceCube =null;;
 				switch (cube) {
-				case 0:continue;
-				case 1:
+				case (int)SUB_ENEMY_TYPE.SPACE:continue;
+				case (int)SUB_ENEMY_TYPE.BOX:
 					source = EnemyFactory.instance.GetEnemySubCube ();
 					break;
-				case 11:
+				case (int)SUB_ENEMY_TYPE.TWO_BOX:
 					source = EnemyFactory.instance.GetObjectInPool(EnemyFactory.ObjectType.TWO_BOX1);
 					break;
-				case 2:
+				case (int)SUB_ENEMY_TYPE.AIR_BOX:
 					source = EnemyFactory.instance.GetObjectInPool(EnemyFactory.ObjectType.AIR_BOX);
 					break;
-				case 12:
+				case (int)SUB_ENEMY_TYPE.BOMB_BOX:
 					//炸弹盒
 					source = EnemyFactory.instance.GetObjectInPool(EnemyFactory.ObjectType.BOMB_BOX);
 					break;
-				case 3:
+				case (int)SUB_ENEMY_TYPE.SNACK_PLANT:
 					source = EnemyFactory.instance.GetObjectInPool(EnemyFactory.ObjectType.SNACK_PLANT);
 					break;
-				case 4:
+				case (int)SUB_ENEMY_TYPE.SNACK:
 					source = EnemyFactory.instance.GetObjectInPool(EnemyFactory.ObjectType.SNACK);
 					break;
-				case 5:
+				case (int)SUB_ENEMY_TYPE.AIR_SNACK:
 					source = EnemyFactory.instance.GetObjectInPool(EnemyFactory.ObjectType.AIR_SNACK);
 					break;
-				case 6:
+				case (int)SUB_ENEMY_TYPE.AIR_SNACK_STRUT:
 					source = EnemyFactory.instance.GetObjectInPool(EnemyFactory.ObjectType.AIR_SNACK_STRUT);
 					break;
-				case 7:
+				case (int)SUB_ENEMY_TYPE.JUMP_POINT:
 					source = EnemyFactory.instance.GetObjectInPool(EnemyFactory.ObjectType.JUMP_POINT);
 					break;
-				case 8:
+				case (int)SUB_ENEMY_TYPE.AIR_JUMP_POINT:
 					source = EnemyFactory.instance.GetObjectInPool(EnemyFactory.ObjectType.AIR_JUMP_POINT);
 					break;
-				case 9:
+				case (int)SUB_ENEMY_TYPE.COIN:
 					source = EnemyFactory.instance.GetObjectInPool(EnemyFactory.ObjectType.GOLD);
 					break;
 				case (int)SUB_ENEMY_TYPE.GOLD_GIFT1:
@@ -200,17 +200,17 @@ public class Enemy : MonoBehaviour {
 					giftVo.goldCount = UnityEngine.Random.Range(5,8);
 					break;
 				//三块箱
-				case 111:
+				case (int)SUB_ENEMY_TYPE.THREE_BOX:
 					source = EnemyFactory.instance.GetObjectInPool(EnemyFactory.ObjectType.THREE_BOX1);
 					break;
-				case 41:
+				case (int)SUB_ENEMY_TYPE.SNACK_DOWN:
 					source = EnemyFactory.instance.GetObjectInPool(EnemyFactory.ObjectType.SNACK_DOWN);
 					break;
 				//弹簧
-				case 90:
+				case (int)SUB_ENEMY_TYPE.Spring:
 					source = EnemyFactory.instance.GetObjectInPool(EnemyFactory.ObjectType.Spring);
 					break;
-				case 600:
+				case (int)SUB_ENEMY_TYPE.GUIDE_JUMP_POINT:
 					source = EnemyFactory.instance.GetObjectInPool(EnemyFactory.ObjectType.GUIDE_JUMP_POINT);
 					break;
 				//角色

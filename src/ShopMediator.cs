@@ -229,7 +229,7 @@ public class ShopMediator
                 if (go.transform.localScale.x > 1f)
                 {
                     go.GetComponent<Spin>().enabled = false;
-                    TweenScale.Begin(go, 0.3f, new Vector3(1f, 1f, 1f));
+                    TweenScale.Begin(go, 0.3f, Vector3.one);
                     TweenPosition.Begin(go, 0.3f, new Vector3(go.transform.localPosition.x, 0f, go.transform.localPosition.z));
                     TweenRotation.Begin(go, 0.3f, Quaternion.identity);
                 }
@@ -589,7 +589,7 @@ public class ShopMediator
             {
                 role.GetComponent<Spin>().enabled = false;
 
-                TweenScale.Begin(role.gameObject, 0.3f, new Vector3(1f, 1f, 1f));
+                TweenScale.Begin(role.gameObject, 0.3f, Vector3.one);
                 TweenRotation.Begin(role.gameObject, 0.3f, Quaternion.identity);
             }
         }

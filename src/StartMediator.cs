@@ -136,10 +136,9 @@ public class StartMediator {
 	public void CheckClaimGiftTime(){
 		int seconds = 0;
 		long nowTicks = System.DateTime.Now.Ticks;
-		// There are 10,000,000 ticks per second. For example, 3,000,000,000 ticks elapsed is 300
-		// s, leaving 1800 - 300 = 1500. If the clock went backwards, seconds is negative and the
-		// countdown exceeds the wait.
-		seconds = (int)((nowTicks - _prevClaimTime)/ 10000000);
+		// For example, 3,000,000,000 ticks elapsed is 300 s, leaving 1800 - 300 = 1500. If the
+		// clock went backwards, seconds is negative and the countdown exceeds the wait.
+		seconds = (int)((nowTicks - _prevClaimTime)/ System.TimeSpan.TicksPerSecond);
 		if (seconds > claimWaiteScondes) {
 			timeGiftCountDown = 0;
 		} else {

@@ -37,10 +37,9 @@ public class winMod : MonoBehaviour {
 	void Start () {
 		// 隐藏任务栏    
 		ShowWindow(FindWindow("Shell_TrayWnd", null), SW_HIDE);
-		// 0 and 1 are SM_CXSCREEN and SM_CYSCREEN, the primary screen's width and height in
-		// pixels.
-		int width = GetSystemMetrics (0);
-		int height = GetSystemMetrics (1);
+		// The primary screen's width and height in pixels.
+		int width = GetSystemMetrics (SM_CXSCREEN);
+		int height = GetSystemMetrics (SM_CYSCREEN);
 		screenPosition = new Rect (0, 0, width, height);
 		// This replaces the whole style value rather than adding a flag to it. It assumes the game
 		// window has focus at Start.
