@@ -17,7 +17,7 @@ public class CoinCollider : MonoBehaviour
         }
         if (collision.gameObject.tag.CompareTo("Player") == 0)
         {
-            CubeController cube = collision.gameObject.GetComponent<CubeController>(); ;
+            CubeController cube = collision.gameObject.GetComponent<CubeController>();
             cube.CollisionCoin(gameObject);
         }
     }

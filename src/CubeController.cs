@@ -318,7 +318,7 @@ public class CubeController : MonoBehaviour
     /// <param name="collision">Collision.</param>
     public void CollisionSpring(GameObject collision)
     {
-        if (collision.gameObject.tag.CompareTo("spring") == 0 && !isRoleOver)
+        if (collision.tag.CompareTo("spring") == 0 && !isRoleOver)
         {
             AudioManager.instance.Play("spring");
             CollisionJumpPoint(null, 50f);
@@ -332,7 +332,7 @@ public class CubeController : MonoBehaviour
     ///
     public void CollisionCoin(GameObject collision)
     {
-        if (collision.gameObject.tag.CompareTo("coin") == 0 && !isRoleOver)
+        if (collision.tag.CompareTo("coin") == 0 && !isRoleOver)
         {
             // A coin whose parent is named "0" belongs to an enemy, and that enemy handles the
             // pickup.

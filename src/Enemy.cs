@@ -140,7 +140,7 @@ public class Enemy : MonoBehaviour {
 			for (int j=0; j<rowCubes.Count; j++) {
 				int cube = rowCubes [j];  
 				GameObject source = null;
-				GameObject instanceCube =null;;
+				GameObject instanceCube =null;
 				switch (cube) {
 				case (int)SUB_ENEMY_TYPE.SPACE:continue;
 				case (int)SUB_ENEMY_TYPE.BOX:
@@ -270,13 +270,13 @@ public class Enemy : MonoBehaviour {
 		private GameObject CreateSubObjectByLocation (GameObject subSourceObject, int rowIndex, int column)
 		{
 				GameObject instanceCube = subSourceObject;
-				instanceCube.SetActive (true);;
+				instanceCube.SetActive (true);
 				float cubeHeight = this.cubeHeight;
 				if (subSourceObject.tag == "coin") {
 						cubeHeight = cubeHeight + 0.5f;
 				}
 				float posX = column * this.cubeWidth;
-				float posY = rowIndex * cubeHeight;;
+				float posY = rowIndex * cubeHeight;
 				Vector3 position = new Vector3 (posX, posY, 0);
 				instanceCube.transform.parent = this.gameObject.transform;
 				instanceCube.transform.localPosition = position;

@@ -216,7 +216,7 @@ public class SettingMediator
         {
             int value = PlayerPrefs.GetInt("isShowShadow");
             // A missing key defaults to showing shadows; any stored non-zero value counts as on.
-            isShowShadow = value == 0 ? false : true;
+            isShowShadow = value != 0;
         }
         else
         {
@@ -246,7 +246,7 @@ public class SettingMediator
     {
         isShowShadow = !isShowShadow;
         // Saved as 1 or 0 so InitShadowState restores it at the next start.
-        PlayerPrefs.SetInt("isShowShadow", isShowShadow == true ? 1 : 0);
+        PlayerPrefs.SetInt("isShowShadow", isShowShadow ? 1 : 0);
         UpdateShadowType();
     }
 

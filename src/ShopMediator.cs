@@ -109,7 +109,7 @@ public class ShopMediator
            
             if (roleInfo.id == 8866)
             {
-                role.gameObject.layer = LayerMask.NameToLayer("gift");
+                role.layer = LayerMask.NameToLayer("gift");
             }
 
             // Locked roles show their lockRoles model, with the normal model kept as a hidden
@@ -141,7 +141,7 @@ public class ShopMediator
             // Pairs child i with roleModels[i], so children must follow the sorted order and the
             // two counts must match.
             PlayerModelVo roleModel = Main.instance.roleModels[i];
-            Transform role = roles.GetChild(i).gameObject.transform;
+            Transform role = roles.GetChild(i);
             if (roleModel.isUnlock)
             {
                 SetRoleLockState(role);
@@ -165,7 +165,7 @@ public class ShopMediator
     {
 
         Transform unLockRole = role.FindChild("unlockState");
-        if (unLockRole != null && unLockRole.gameObject.activeSelf == true)
+        if (unLockRole != null && unLockRole.gameObject.activeSelf)
         {
             return;
         }
@@ -449,8 +449,6 @@ public class ShopMediator
         _view.lockSign.SetActive(false);
     }
 
-    private static Comparison<PlayerModelVo> aly;
-
     private void OnStartGame(GameObject go)
     {
         UIEventListener.Get(_view.PlayButton).onClick = null;
@@ -581,9 +579,7 @@ public class ShopMediator
             {
                 continue;
             }
-            Vector3 newPosition;
-            Vector3 localPosition = role.localPosition;
-            newPosition = new Vector3(localPosition.x + _roleOffsetSpace, 0, 0);
+            Vector3 newPosition = new Vector3(role.localPosition.x + _roleOffsetSpace, 0, 0);
             TweenPosition.Begin(role.gameObject, 0.3f, newPosition);
             if (role.transform.localScale.x > 1f)
             {

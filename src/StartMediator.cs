@@ -64,7 +64,7 @@ public class StartMediator {
 		if(!PlayerPrefs.HasKey("isShowNewRoleTips")){
 			isShowNewRoleTips = false;
 		}else{
-			this._isShowNewRoleTips = PlayerPrefs.GetInt("isShowNewRoleTips")==0?false:true;
+			this._isShowNewRoleTips = PlayerPrefs.GetInt("isShowNewRoleTips")!=0;
 		}
 	}
 
@@ -74,7 +74,7 @@ public class StartMediator {
 		}
 		set{
 			this._isShowNewRoleTips = value;
-			int _value = value==false?0:1;
+			int _value = value?1:0;
 			PlayerPrefs.SetInt("isShowNewRoleTips",_value);
 		}
 	}
