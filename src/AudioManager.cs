@@ -56,7 +56,7 @@ public class AudioManager
         return Play(_clip, emitter, 1.0f, 1.0f);
     }
 
-    public AudioSource PlayStartSourd()
+    public AudioSource PlayStartSound()
     {
         if (!_isPlayAudio)
         {
@@ -73,7 +73,7 @@ public class AudioManager
         _startSource = GO.AddComponent<AudioSource>();
         // The fade starts after 2.5 clip lengths of looping; with a 40 s clip it starts at 100 s
         // and the object is destroyed at 120 s.
-        Main.instance.TickInv(ZoonOut, _clip.length * 2.5f);
+        Main.instance.TickInv(FadeOut, _clip.length * 2.5f);
         // The object is destroyed after three clip lengths whatever the fade has reached, so the
         // looping music stops there even at full volume.
         Object.Destroy(GO, _clip.length * 3);
@@ -85,7 +85,7 @@ public class AudioManager
         return _startSource;
     }
 
-    private void ZoonOut()
+    private void FadeOut()
     {
         // Each call lowers the volume by 0.01, so fading from 1 to 0 takes about 100 calls.
         _startSource.volume -= 0.01f;

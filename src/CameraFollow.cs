@@ -13,12 +13,12 @@ public class CameraFollow : MonoBehaviour {
 	public Vector2 minXAndY;
 	public Transform player;
 
-	float initVaule;
+	float initValue;
 
 	void Awake () {
 		// The vertical offset to the player is captured once in Awake, and the player must already
 		// be assigned then.
-		initVaule = transform.position.y - player.position.y;
+		initValue = transform.position.y - player.position.y;
 	}
 
 	public void SetTargetPlayerObject(GameObject playerRole)
@@ -33,7 +33,7 @@ public class CameraFollow : MonoBehaviour {
 	bool CheckYMargin () {
 		// Movement waits until the camera drifts more than yMargin from the captured offset, which
 		// gives a dead zone.
-		return Mathf.Abs(transform.position.y - (player.position.y + initVaule)) > yMargin;
+		return Mathf.Abs(transform.position.y - (player.position.y + initValue)) > yMargin;
 	}
 	
 	void FixedUpdate () {
@@ -46,7 +46,7 @@ public class CameraFollow : MonoBehaviour {
 		if (CheckYMargin ()) {
 			// Time.deltaTime inside FixedUpdate gives the fixed step, so 8 × 0.02 moves the camera
 			// 16% of the gap each step.
-			y = Mathf.Lerp(transform.position.y, player.position.y + initVaule, ySmooth * Time.deltaTime);
+			y = Mathf.Lerp(transform.position.y, player.position.y + initValue, ySmooth * Time.deltaTime);
 		}
 		
 		// x is never changed before the clamp, so it only stays within the bounds.

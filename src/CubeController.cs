@@ -70,7 +70,7 @@ public class CubeController : MonoBehaviour
     private Vector3 shadowPosition = new Vector3(0, -0.5f, 0);
     private Vector3 shadowScale = Vector3.one;
     private SpriteRenderer shadowSprite;
-    private int updateShadowWaiteFrame = 0;
+    private int updateShadowWaitFrame = 0;
     private float _maxTotalhigh = 7f;
     private float prevY = 0;
     
@@ -147,14 +147,14 @@ public class CubeController : MonoBehaviour
         shadowPosition.x = transform.position.x;
         shadowPosition.z = transform.position.z;
         playerShadows.transform.position = shadowPosition;
-        if (updateShadowWaiteFrame < 3)
-            updateShadowWaiteFrame++;
+        if (updateShadowWaitFrame < 3)
+            updateShadowWaitFrame++;
         // The shadow is updated at most every third frame, and only when the height has changed.
-        if (updateShadowWaiteFrame >= 3 && playerShadows.activeSelf)
+        if (updateShadowWaitFrame >= 3 && playerShadows.activeSelf)
         {
             if (prevY != transform.position.y)
             {
-                updateShadowWaiteFrame = 0;
+                updateShadowWaitFrame = 0;
                 prevY = transform.position.y;
                 if (transform.position.y <= 0)
                 {
@@ -303,12 +303,12 @@ public class CubeController : MonoBehaviour
     /// <summary>
     /// 碰撞物体 handle
     /// </summary>
-    /// <param name="enemyContoller">Enemy controller.</param>
-    public void CollisionEnemyScore(Enemy enemyContoller)
+    /// <param name="enemyController">Enemy controller.</param>
+    public void CollisionEnemyScore(Enemy enemyController)
     {
         if (isRoleOver)
             return;
-        enemyContoller.IsJumpedOfPlayer = true;
+        enemyController.IsJumpedOfPlayer = true;
     }
 
 
@@ -344,7 +344,7 @@ public class CubeController : MonoBehaviour
             else {
                 AudioManager.instance.Play("gainCoin1");
                 EnemyFactory.instance.AddObjectToPool(collision);
-                Main.instance.mainUIMediator.PlushGold(1);
+                Main.instance.mainUIMediator.PlusGold(1);
             }
             gainGoldEffect.SetActive(false);
             gainGoldEffect.transform.position = transform.position;
@@ -601,7 +601,7 @@ public class CubeController : MonoBehaviour
                 break;
             case (int)GiftType.Hero:
                 AudioManager.instance.Play("changeRole");
-                PlayChageRoleAnimation(giftVo.roleId);
+                PlayChangeRoleAnimation(giftVo.roleId);
                 break;
             case (int)GiftType.Piece:
                 GainRolePat(giftVo.rolePatCount);
@@ -617,7 +617,7 @@ public class CubeController : MonoBehaviour
         Main.instance.GainRolePat(count);
     }
 
-    void PlayChageRoleAnimation(int roleId)
+    void PlayChangeRoleAnimation(int roleId)
     {
         string itemId = Main.instance.GetRoleInfoById(roleId).roleName;
         Umeng.GA.Bonus(string.Format("getRole:{0}ByScore", itemId), 1, 0, Umeng.GA.BonusSource.ShowVedioForReview);

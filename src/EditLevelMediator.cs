@@ -15,7 +15,7 @@ public class EditLevelMediator
 	public EditLevelMediator (EditLevelView view)
 	{
 		this._view = view;
-		InitEventListiner ();
+		InitEventListener ();
 	}
 
 
@@ -23,7 +23,7 @@ public class EditLevelMediator
 	/// Every tile palette button, including the delete button, shares OnClickBox; the button object
 	/// itself decides the selected type there.
 	/// </summary>
-	private void InitEventListiner ()
+	private void InitEventListener ()
 	{
 		UIEventListener.Get (this._view.returnListButton).onClick += this.OnReturnLevelList;
 		UIEventListener.Get (this._view.returnMainButton).onClick += this.OnReturnMain;

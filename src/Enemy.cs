@@ -353,7 +353,7 @@ public class Enemy : MonoBehaviour {
 		internal void PlayerGainGold (GameObject targetCoin)
 		{
 			AudioManager.instance.Play ("gainCoin1", 1f);
-			Main.instance.mainUIMediator.PlushGold (1);
+			Main.instance.mainUIMediator.PlusGold (1);
 		if (EnemyManager.isBeforehandBuild) {
 			targetCoin.SetActive (false);
 			return;

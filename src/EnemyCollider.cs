@@ -29,10 +29,10 @@ public class EnemyCollider : MonoBehaviour {
 	/// Only groups the player has jumped are destroyed here; the out-side callback fires only in
 	/// that case.
 	/// </summary>
-	public void CollisionEnemy (Enemy enemyContoller){
-		if(enemyContoller.IsJumpedOfPlayer){
-			EnemyFactory.DestroyEnemy(enemyContoller);
-			enemyContoller = null;
+	public void CollisionEnemy (Enemy enemyController){
+		if(enemyController.IsJumpedOfPlayer){
+			EnemyFactory.DestroyEnemy(enemyController);
+			enemyController = null;
 			if(this._outSideCallback != null){
 				this._outSideCallback();
 			}

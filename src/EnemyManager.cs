@@ -11,7 +11,7 @@ public class EnemyManager : MonoBehaviour {
 	private int createIndex;
 
 	void Awake () {
-		AssetsLoader.LoadTabelFromLocal ("enemys", OnLoadOver);
+		AssetsLoader.LoadTableFromLocal ("enemys", OnLoadOver);
 	}
 
 	/// <summary>Rows: waitTime, moveSpeed, createPositionId, formInfo (rows by "|", cells by ",").</summary>

@@ -64,7 +64,7 @@ public class Main : MonoBehaviour {
 	}
 
 	void Start () {
-		AssetsLoader.LoadTabelFromLocal ("roles", OnLoadRoles);
+		AssetsLoader.LoadTableFromLocal ("roles", OnLoadRoles);
 		_needGuide = PlayerPrefs.GetInt ("needGuide", 1) == 1;
 		rolePatCount = PlayerPrefs.GetInt ("rolePatCount");
 		StringUtil.InitStringData ();
@@ -93,7 +93,7 @@ public class Main : MonoBehaviour {
 
 		playerCube.RoleOverCallback = OnRoleOver;
 		playerCube.GainScoreCallback = mainUIMediator.AddScore;
-		AudioManager.instance.PlayStartSourd ();
+		AudioManager.instance.PlayStartSound ();
 		startMediator.ShowView ();
 	}
 

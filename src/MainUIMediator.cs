@@ -43,7 +43,7 @@ public class MainUIMediator
         _view.scoreLabel.text = score.ToString();
     }
 
-    public void PlushGold(int n)
+    public void PlusGold(int n)
     {
         // totalGold saves itself.
         Main.instance.totalGold += n;

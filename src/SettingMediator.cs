@@ -11,7 +11,7 @@ public class SettingMediator
 
     public bool isShowShadow = false;
 
-    private bool _isOpend = false;
+    private bool _isOpened = false;
     private string qualityText = string.Empty;
     private bool isPlayingMusic = true;
     private bool isPlayingSounds = true;
@@ -34,7 +34,7 @@ public class SettingMediator
         UIEventListener.Get(_view.helpButton).onClick = OnPlayNewPlayerGuide;
         UIEventListener.Get(_view.restoreButton).onClick = OnRestore;
         UIEventListener.Get(_view.shadowToggleButton).onClick = OnChangeQualityLevel;
-        UIEventListener.Get(_view.languegeButton).onClick = OnChangeLanguege;
+        UIEventListener.Get(_view.languegeButton).onClick = OnChangeLanguage;
         InitGameQuality();
         UpdateStringText();
     }
@@ -45,49 +45,49 @@ public class SettingMediator
     /// Simplified Chinese again; plain Chinese goes on to Dutch. Swedish, Thai, Ukrainian, Vietnamese and any unlisted language leave the current
     /// language unchanged, so a press does nothing visible.
     /// </summary>
-    private void OnChangeLanguege(GameObject go)
+    private void OnChangeLanguage(GameObject go)
     {
         switch (StringUtil.currentLanguage)
         {
             case SystemLanguage.ChineseSimplified:
-                StringUtil.SetLanguege(SystemLanguage.ChineseTraditional);
+                StringUtil.SetLanguage(SystemLanguage.ChineseTraditional);
                 break;
             case SystemLanguage.Chinese:
             case SystemLanguage.ChineseTraditional:
-                StringUtil.SetLanguege(SystemLanguage.Dutch);
+                StringUtil.SetLanguage(SystemLanguage.Dutch);
                 break;
             case SystemLanguage.Dutch:
-                StringUtil.SetLanguege(SystemLanguage.Turkish);
+                StringUtil.SetLanguage(SystemLanguage.Turkish);
                 break;
             case SystemLanguage.Turkish:
-                StringUtil.SetLanguege(SystemLanguage.German);
+                StringUtil.SetLanguage(SystemLanguage.German);
                 break;
             case SystemLanguage.German:
-                StringUtil.SetLanguege(SystemLanguage.Russian);
+                StringUtil.SetLanguage(SystemLanguage.Russian);
                 break;
             case SystemLanguage.Russian:
-                StringUtil.SetLanguege(SystemLanguage.French);
+                StringUtil.SetLanguage(SystemLanguage.French);
                 break;
             case SystemLanguage.French:
-                StringUtil.SetLanguege(SystemLanguage.Japanese);
+                StringUtil.SetLanguage(SystemLanguage.Japanese);
                 break;
             case SystemLanguage.Japanese:
-                StringUtil.SetLanguege(SystemLanguage.Korean);
+                StringUtil.SetLanguage(SystemLanguage.Korean);
                 break;
             case SystemLanguage.Korean:
-                StringUtil.SetLanguege(SystemLanguage.Portuguese);
+                StringUtil.SetLanguage(SystemLanguage.Portuguese);
                 break;
             case SystemLanguage.Portuguese:
-                StringUtil.SetLanguege(SystemLanguage.Spanish);
+                StringUtil.SetLanguage(SystemLanguage.Spanish);
                 break;
             case SystemLanguage.Spanish:
-                StringUtil.SetLanguege(SystemLanguage.Italian);
+                StringUtil.SetLanguage(SystemLanguage.Italian);
                 break;
             case SystemLanguage.Italian:
-                StringUtil.SetLanguege(SystemLanguage.English);
+                StringUtil.SetLanguage(SystemLanguage.English);
                 break;
             case SystemLanguage.English:
-                StringUtil.SetLanguege(SystemLanguage.ChineseSimplified);
+                StringUtil.SetLanguage(SystemLanguage.ChineseSimplified);
                 break;
             case SystemLanguage.Swedish:
                 break;
@@ -120,7 +120,7 @@ public class SettingMediator
     {
         // Each table row is "deviceModel<TAB>level" and rows are separated by CRLF. The loader
         // calls back with the text, and the quality is applied only then.
-        AssetsLoader.LoadTabelFromLocal("modelLevel", OnLoadOver);
+        AssetsLoader.LoadTableFromLocal("modelLevel", OnLoadOver);
     }
 
     private void OnLoadOver(string text)
@@ -351,27 +351,27 @@ public class SettingMediator
         AudioManager.instance.Play("button", 4f);
     }
 
-    public bool IsOpend
+    public bool IsOpened
     {
         get
         {
-            return _isOpend;
+            return _isOpened;
         }
     }
 
     /// <summary>
-    /// IsOpend follows only ShowView and Close; hiding the view object any other way leaves it
+    /// IsOpened follows only ShowView and Close; hiding the view object any other way leaves it
     /// stale.
     /// </summary>
     public void ShowView()
     {
-        _isOpend = true;
+        _isOpened = true;
         _view.gameObject.SetActive(true);
     }
 
     public void Close()
     {
-        _isOpend = false;
+        _isOpened = false;
         _view.gameObject.SetActive(false);
     }
         

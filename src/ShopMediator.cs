@@ -202,7 +202,7 @@ public class ShopMediator
             _view.price.text = currentSelectRole.price.ToString();
         }
 
-        ResetPlayOrUnlcokButton();
+        ResetPlayOrUnlockButton();
         playClickSound();
 
         Transform roles = _view.childCenter.transform;
@@ -241,7 +241,7 @@ public class ShopMediator
     private void OnOpenPayPanel(GameObject go)
     {
         // Each of these handlers detaches its listener first, so a double tap cannot queue the
-        // animation twice. AddButtonsListner reattaches them when the shop reopens.
+        // animation twice. AddButtonsListener reattaches them when the shop reopens.
         UIEventListener.Get(_view.openPayButton).onClick = null;
         playClickSound();
         _view.buttonUiAnimation.SkipUIFinish();
@@ -290,14 +290,14 @@ public class ShopMediator
         AudioManager.instance.Play("button", 4f);
     }
 
-    private bool _isOpend = false;
+    private bool _isOpened = false;
 
-    public bool IsOpend
+    public bool IsOpened
     {
-        get { return _isOpend; }
+        get { return _isOpened; }
     }
 
-    public void AddButtonsListner()
+    public void AddButtonsListener()
     {
         UIEventListener.Get(_view.randomUnlockRoleButton).onClick = OnRandomUnlockRole;
         UIEventListener.Get(_view.PlayButton).onClick = OnStartGame;
@@ -319,7 +319,7 @@ public class ShopMediator
     public void ShowView()
     {
 
-        AddButtonsListner();
+        AddButtonsListener();
         UpdateUnlockRoleNumber();
         // On first open nothing is centred, so the first child, the 8866 gift entry, is centred
         // and selected by hand.
@@ -328,7 +328,7 @@ public class ShopMediator
             _view.childCenter.CenterIndex = 0;
             OnSelectedRole();
         }
-        _isOpend = true;
+        _isOpened = true;
         _view.rolesPlant.SetActive(true);
         _view.gameObject.SetActive(true);
         PlayButtonAnimation();
@@ -443,7 +443,7 @@ public class ShopMediator
 
     public void Close()
     {
-        _isOpend = false;
+        _isOpened = false;
         _view.rolesPlant.SetActive(false);
         _view.gameObject.SetActive(false);
         _view.lockSign.SetActive(false);
@@ -478,7 +478,7 @@ public class ShopMediator
             Main.instance.totalGold = Main.instance.totalGold - currentSelectRole.price;
             Main.instance.UnlockRoleById(currentSelectRole.id);
             _view.childCenter.centerChild.GetComponent<Spin>().enabled = true;
-            ResetPlayOrUnlcokButton();
+            ResetPlayOrUnlockButton();
             AudioManager.instance.Play("unlockRoleNew", 4f);
             UpdateUnlockRoleNumber();
             SetRoleLockState(_view.childCenter.centerChild.transform);
@@ -498,7 +498,7 @@ public class ShopMediator
         }
     }
 
-    private void ResetPlayOrUnlcokButton()
+    private void ResetPlayOrUnlockButton()
     {
         if (currentSelectRole.price > Main.instance.totalGold)
         {

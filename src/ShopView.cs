@@ -103,7 +103,7 @@ public class ShopView : MonoBehaviour {
 	}
 	
 	private void ResetRandomUnlockRoleGift(){
-		mediator.AddButtonsListner ();
+		mediator.AddButtonsListener ();
 		dragCollider.SetActive (true);
 		buttonUiAnimation.Play ();
 		// A child named "8866" must exist under childCenter, or the next line throws.

@@ -16,8 +16,8 @@ public class SpringCollider : MonoBehaviour {
 		if(go.tag.CompareTo("Player")==0){
 			animation.Play();
 			animation.animator.Play("spring");
-			CubeController contoller = go.GetComponent <CubeController>();
-			contoller.CollisionSpring(gameObject);
+			CubeController controller = go.GetComponent <CubeController>();
+			controller.CollisionSpring(gameObject);
 		}
 	}
 }

@@ -14,7 +14,7 @@ public class StartMediator {
 	/// <summary>
 	/// 30 * 60 = 1800 seconds, so there are 30 minutes between timed gifts.
 	/// </summary>
-	private int claimWaiteScondes = 30 * 60;
+	private int claimWaitSeconds = 30 * 60;
 
 	public bool isPlayingMusic = true;
 	
@@ -100,18 +100,18 @@ public class StartMediator {
 	public void ClaimTimeGift(){
 		// The wait is reset to 30 minutes here because the first-run branch of ReadClaimGiftTime
 		// shortens it to 120 seconds.
-		claimWaiteScondes = 30*60;
+		claimWaitSeconds = 30*60;
 		playClickSound ();
 		resetGiftToLockState ();
-		WrightClaimGiftTime ();
-		timeGiftCountDown = claimWaiteScondes;
+		WriteClaimGiftTime ();
+		timeGiftCountDown = claimWaitSeconds;
 		// The integer Range excludes its max, so the gift is 10 to 29 gold.
 		int tips = Random.Range(10,30);
-		Main.instance.mainUIMediator.PlushGold (tips);
+		Main.instance.mainUIMediator.PlusGold (tips);
 		Main.instance.rewardMediator.ShowAddGoldsTips (tips);
 	}
 
-	public void WrightClaimGiftTime(){
+	public void WriteClaimGiftTime(){
 		// Ticks are 100 ns units. The value is saved as a string because PlayerPrefs has no long
 		// setter.
 		_prevClaimTime = System.DateTime.Now.Ticks;
@@ -124,7 +124,7 @@ public class StartMediator {
 			// On first run with nothing saved, the first gift is ready after 2 minutes instead of
 			// 30.
 			timeGiftCountDown = 120;
-			claimWaiteScondes = 120;
+			claimWaitSeconds = 120;
 			_prevClaimTime = System.DateTime.Now.Ticks;
 		} else {
 			string saveTimeTicks = PlayerPrefs.GetString ("claimGiftTime");
@@ -139,10 +139,10 @@ public class StartMediator {
 		// For example, 3,000,000,000 ticks elapsed is 300 s, leaving 1800 - 300 = 1500. If the
 		// clock went backwards, seconds is negative and the countdown exceeds the wait.
 		seconds = (int)((nowTicks - _prevClaimTime)/ System.TimeSpan.TicksPerSecond);
-		if (seconds > claimWaiteScondes) {
+		if (seconds > claimWaitSeconds) {
 			timeGiftCountDown = 0;
 		} else {
-			timeGiftCountDown = claimWaiteScondes - seconds;
+			timeGiftCountDown = claimWaitSeconds - seconds;
 		}
 	}
 

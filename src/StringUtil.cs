@@ -17,16 +17,16 @@ public class StringUtil {
 	
 	public static void InitStringData(){
 		
-		// SetLanguege refreshes the UI only once settingMediator exists. Until then it just picks
+		// SetLanguage refreshes the UI only once settingMediator exists. Until then it just picks
 		// the language code.
-		AssetsLoader.LoadTabelFromLocal("13languages",TabelLoaderOver);
+		AssetsLoader.LoadTableFromLocal("13languages",TableLoaderOver);
 		
-		SetLanguege(Application.systemLanguage);
+		SetLanguage(Application.systemLanguage);
 
 		
 	}
 
-	private static void TabelLoaderOver(string text){
+	private static void TableLoaderOver(string text){
 		// Lines split only on "\r\n". The first line holds the language codes as column headers,
 		// and each later line is a key followed by one text per language, all tab-separated.
 		string[] lines = text.Split (new string[]{"\r\n"}, System.StringSplitOptions.None);
@@ -44,14 +44,14 @@ public class StringUtil {
 			if(data==string.Empty){
 				continue;
 			}
-			string[] vales = data.Split(new string[]{"\t"}, System.StringSplitOptions.None);
-			string key = vales[0];
+			string[] values = data.Split(new string[]{"\t"}, System.StringSplitOptions.None);
+			string key = values[0];
 			// Column 0 is the key itself, so the header's first column maps each key to itself. A
 			// row with more columns than the header throws.
-			for (int k = 0; k < vales.Length; k++) {
+			for (int k = 0; k < values.Length; k++) {
 				string language = languages [k];
 				Dictionary<string, string> map = list [language];
-				string content = vales[k];
+				string content = values[k];
 				map[key] = content;
 			}
 		}
@@ -68,7 +68,7 @@ public class StringUtil {
 		return key;
 	}
 
-	public static void SetLanguege(SystemLanguage value){
+	public static void SetLanguage(SystemLanguage value){
 		currentLanguage = value;
 
 		switch (value) {
@@ -115,10 +115,10 @@ public class StringUtil {
 			currentLanguageText = "EN";
 			break;
 		}
-		UpdateLanguege ();
+		UpdateLanguage ();
 	}
 
-	private static void UpdateLanguege(){
+	private static void UpdateLanguage(){
 		// A null settingMediator is taken to mean the other mediators are not ready either.
 		if (Main.instance.settingMediator == null) {
 			return;
