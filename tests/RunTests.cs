@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 9: boot, a run, jumps, the guide, enemy groups, death, coins, springs and gifts.</summary>
-public class RunJobsTests
+/// <summary>Boot, a run, jumps, the guide, enemy groups, death, coins, springs and gifts.</summary>
+public class RunTests
 {
     static Main RunWithoutGuide()
     {

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class MenuJobsTests
+public class MenuTests
 {
     static bool On(GameObject go) { return go.activeInHierarchy; }
     static string[] Roles(Main m) { var c = m.shopView.rolesContainer.transform; return Enumerable.Range(0, c.childCount).Select(i => c.GetChild(i).name).ToArray(); }
@@ -17,7 +17,7 @@ public class MenuJobsTests
         finally { Environment.SetEnvironmentVariable("LANG", old); }
     }
 
-    [Fact] // 10: shop opens on the gift, drag selects, home, play with the chosen role
+    [Fact] // shop opens on the gift, drag selects, home, play with the chosen role
     public void Shop_OpenSelectHomeAndPlay()
     {
         Main m = OpenShop(0);
@@ -49,7 +49,7 @@ public class MenuJobsTests
         Assert.Equal(2, PlayerPrefs.GetInt("selectRoleId"));
     }
 
-    [Fact] // 11: the gold shop shows the gold and closes back to the shop
+    [Fact] // the gold shop shows the gold and closes back to the shop
     public void GoldShop_OpensWithGoldAndClosesToShop()
     {
         Main m = OpenShop(77);
@@ -63,7 +63,7 @@ public class MenuJobsTests
         Assert.True(On(m.shopView.gameObject) && !On(m.goldShopView.gameObject));
     }
 
-    [Fact] // 12: unpaid remove-ads and restore unlock nothing; restore unlocks what the store reports bought
+    [Fact] // unpaid remove-ads and restore unlock nothing; restore unlocks what the store reports bought
     public void RemoveAdsAndRestore_FollowTheStore()
     {
         const string sku = "com.melvifen.whatsjumping.noads";
@@ -81,7 +81,7 @@ public class MenuJobsTests
         Assert.Contains(Umeng.Analytics.Events, e => e.StartsWith("Pay") && e.Contains("GooglePlay"));
     }
 
-    [Fact] // 13: settings open/close, music, sounds, recording blink, help
+    [Fact] // settings open/close, music, sounds, recording blink, help
     public void Settings_ButtonsDoWhatTheyShow()
     {
         Main m = Boot.Game();
@@ -113,7 +113,7 @@ public class MenuJobsTests
         Assert.True(On(m.mainUIView.gameObject) && On(m.mainUIView.guideButton));
     }
 
-    [Fact] // 14: a claimable gift gives 10 to 29 gold with the reward popup and the 30-minute wait starts again
+    [Fact] // a claimable gift gives 10 to 29 gold with the reward popup and the 30-minute wait starts again
     public void TimedGift_ClaimGivesGoldAndRestartsWait()
     {
         Main m = Boot.Game(() => PlayerPrefs.SetString("claimGiftTime", DateTime.Now.AddHours(-1).Ticks.ToString()));
@@ -134,7 +134,7 @@ public class MenuJobsTests
         Assert.False(On(m.rewardView.gameObject));
     }
 
-    [Fact] // 15: ranking asks the leaderboard, rate opens the store page
+    [Fact] // ranking asks the leaderboard, rate opens the store page
     public void RankingAndRate()
     {
         Boot.Game();
@@ -148,7 +148,7 @@ public class MenuJobsTests
         Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.melvifen.whatsjumping", w.ToString());
     }
 
-    [Fact] // 16: editor list, edit panel, palette paints and deletes a tile, plant drag, back; grid built once
+    [Fact] // editor list, edit panel, palette paints and deletes a tile, plant drag, back; grid built once
     public void Editor_PaintsTilesAndBuildsGridOnce()
     {
         Main m = Boot.Game();
@@ -184,7 +184,7 @@ public class MenuJobsTests
         Assert.Equal(1, v.levelListTable.transform.childCount);
     }
 
-    [Fact] // 17: start music, named 2D clips, 3D play, background effect
+    [Fact] // start music, named 2D clips, 3D play, background effect
     public void AudioManager_PlaysNamedClips()
     {
         Main m = Boot.Game();
@@ -203,7 +203,7 @@ public class MenuJobsTests
         Assert.Equal(0.5f, m.backgroundMusicEffect.volume);
     }
 
-    [Fact] // 18: the camera follows the player's rise past the margin and stays clamped
+    [Fact] // the camera follows the player's rise past the margin and stays clamped
     public void CameraFollow_FollowsAndClamps()
     {
         Main m = Boot.Game();
@@ -222,7 +222,7 @@ public class MenuJobsTests
         Assert.Equal(12f, cam.position.y, 3);
     }
 
-    [Fact] // 19: the background fills the screen
+    [Fact] // the background fills the screen
     public void BackgroundFullScene_ScalesToScreen()
     {
         Boot.Game();
@@ -231,7 +231,7 @@ public class MenuJobsTests
         Assert.Equal(2f, s.y, 3);
     }
 
-    [Fact] // 20: winMod takes the full screen, hides the taskbar until the player closes, and its close button quits
+    [Fact] // winMod takes the full screen, hides the taskbar until the player closes, and its close button quits
     public void WinMod_FullScreenAndCloseQuits()
     {
         Boot.Game();
@@ -246,7 +246,7 @@ public class MenuJobsTests
         Assert.True(EngineHost.QuitRequested);
     }
 
-    [Fact] // 21: Example starts the Umeng session and sends StartLevel / FinishLevel from its buttons
+    [Fact] // Example starts the Umeng session and sends StartLevel / FinishLevel from its buttons
     public void Example_SessionAndLevelButtons()
     {
         Boot.Game();
