@@ -32,7 +32,6 @@ public class EnemyCollider : MonoBehaviour {
 	public void CollisionEnemy (Enemy enemyController){
 		if(enemyController.IsJumpedOfPlayer){
 			EnemyFactory.DestroyEnemy(enemyController);
-			enemyController = null;
 			if(this._outSideCallback != null){
 				this._outSideCallback();
 			}

@@ -385,7 +385,6 @@ public class ShopMediator
 
             resetRoleToGiftPosition(roleId);
             _view.RandomUnlockRoleEffect();
-            PlayerModelVo roleInfo = Main.instance.GetRoleInfoById(roleId);
             Umeng.GA.Buy(string.Format("购买随机角色:{0}", Main.instance.GetRoleInfoById(roleId).roleName), 1, randomUnlockRolePrice);
 
             DeltaDNA.EventBuilder bd = new DeltaDNA.EventBuilder()
